@@ -1,0 +1,100 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Char_MilkCow : Character
+{
+    public float healingPower = 500f;
+    /// <summary>
+    /// Holds the teammates already healed, so each is healed at most once until EndRound clears the
+    /// list.
+    /// </summary>
+    private List<Character> healedCharacters = new List<Character>();
+
+    private void Awake()
+    {
+        thisrigidbody = gameObject.GetComponent<Rigidbody2D>();
+        maxHp = 650f;
+        CurrentHp = maxHp;
+        MaxEnergy = 5f;
+        CurrentEnergy = MaxEnergy;
+        attackSpeed = 1f;
+        moveSpeed = 40f;
+        mass = 1f;
+        team = 0;
+        stage = 0;
+        collisionDamage = 100f;
+
+
+    }
+    protected override void Update()
+    {
+        base.Update();
+        // Update runs every frame while stage is 2, so the list is cleared and a new coroutine is
+        // started on each of those frames.
+        if (stage == 2)
+        {
+            EndRound();
+            StartCoroutine(destoryafter5sec());
+        }
+    }
+    public void EndRound()
+    {
+        healedCharacters.Clear();
+    }
+    public override void HandeCollisionWithCharacter(Character other)
+    {
+        // Character is already the argument type; this lookup returns the same component or null.
+        Character character = other.GetComponent<Character>();
+        // Heals only in stage 1, only teammates, and only ones not yet in the list.
+        if (stage == 1 && character != null && character.team == team && !healedCharacters.Contains(character))
+        {
+            PlayAudioClip(SkillAudioClip); // 播放音效
+            character.Heal(character.gameObject, healingPower);
+            healedCharacters.Add(character);
+            // The healed teammate also drops from stage 3 back to stage 2.
+            character.IfStage3BackToStage2();
+        }
+
+    }
+
+    public override void HandeCollisionWithobject(Collision2D other)
+    {
+        other.gameObject.GetComponent<IDamageable>().TakeDamage(other.gameObject, collisionDamage);
+        Debug.Log("bruh");
+    }
+
+    private IEnumerator destoryafter5sec()
+    {
+        // Scale up
+        float startTime = Time.time;
+        Vector3 initialScale = transform.localScale;
+        Vector3 targetScale = initialScale * 1.2f;
+
+        // Grows to 1.2 times over 0.2 seconds, then the second loop shrinks it.
+        while (Time.time < startTime + 0.2f)
+        {
+            float t = (Time.time - startTime) / 0.2f;
+            transform.localScale = Vector3.Lerp(initialScale, targetScale, t);
+            yield return null;
+        }
+
+        // Scale down
+        startTime = Time.time;
+        targetScale = initialScale * 0.1f;
+
+        while (Time.time < startTime + 0.2f)
+        {
+            float t = (Time.time - startTime) / 0.2f;
+            // Lerps from 0.1 times toward the starting scale, so it grows back rather than
+            // shrinking down.
+            transform.localScale = Vector3.Lerp(targetScale, initialScale, t);
+            yield return null;
+        }
+
+        // Deactivate and destroy the character
+        gameObject.SetActive(false);
+        yield return new WaitForSeconds(5f); // Wait to destroy after scaling
+        Destroy(gameObject);
+    }
+}
