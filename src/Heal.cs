@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface Heal
+{
+    void Heal(GameObject thinggotheal, float healAmount);
+}

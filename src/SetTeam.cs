@@ -1,0 +1,4 @@
+public interface SetTeam
+{
+    void SetTeam(int teamnum);
+}
