@@ -30,6 +30,7 @@ public class Char_Hedgehog : Character
             // Set every frame so the skill area follows the stage with no separate state to keep
             // in sync.
             skillarea.SetActive(true);
+            skillarea.GetComponent<Hedgehog_Skill>().team = team;
         }
         else
         {

@@ -86,9 +86,7 @@ public class Char_MilkCow : Character
         while (Time.time < startTime + 0.2f)
         {
             float t = (Time.time - startTime) / 0.2f;
-            // Lerps from 0.1 times toward the starting scale, so it grows back rather than
-            // shrinking down.
-            transform.localScale = Vector3.Lerp(targetScale, initialScale, t);
+            transform.localScale = Vector3.Lerp(initialScale, targetScale, t);
             yield return null;
         }
 

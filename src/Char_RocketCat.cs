@@ -78,7 +78,7 @@ public class Char_RocketCat : Character
         while (Time.time < startTime + 0.2f)
         {
             float t = (Time.time - startTime) / 0.2f;
-            transform.localScale = Vector3.Lerp(targetScale, initialScale, t);
+            transform.localScale = Vector3.Lerp(initialScale, targetScale, t);
             yield return null;
         }
 

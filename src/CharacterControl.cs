@@ -113,7 +113,7 @@ public class CharacterControl : MonoBehaviour
     private void Dragging()
     {
         Vector3 draggingPos = Camera.main.ScreenToWorldPoint(touch.position);
-        dragStartPos.z = 0;
+        draggingPos.z = 0;
         lr.positionCount = 2;
         lr.SetPosition(1, draggingPos);
     }
@@ -126,7 +126,7 @@ public class CharacterControl : MonoBehaviour
 
         // Calculate the shot vector based on the drag distance and direction
         Vector3 dragReleasePos = Camera.main.ScreenToWorldPoint(touch.position);
-        dragStartPos.z = 0;
+        dragReleasePos.z = 0;
         // Release-to-start vector, so the shot goes opposite the drag; capped at maxDrag then
         // times power, at most 25 with the defaults.
         Vector3 dragVector = dragStartPos - dragReleasePos;

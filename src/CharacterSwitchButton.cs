@@ -20,8 +20,8 @@ public class CharacterSwitchButton : MonoBehaviour
     private CharacterControl charctl;
     private void Start()
     {
-        RestartSpawn();
         charctl = FindObjectOfType<CharacterControl>().GetComponent<CharacterControl>();
+        RestartSpawn();
 
     }
 
@@ -29,6 +29,9 @@ public class CharacterSwitchButton : MonoBehaviour
     {
          // Spawns the first entry of characterDataArray on the pad.
          currentCharacter = Instantiate(characterDataArray[0].characterPrefab, launchPad.position, Quaternion.identity);
+         energyCost = characterDataArray[0].energyCost;
+         charctl.selectedcharacter = currentCharacter;
+         charctl.UpdateCharacter();
     }
 
     public void OnButtonClick(int index)

@@ -20,6 +20,7 @@ public class EnemieBig : MonoBehaviour, IDamageable
     public int team = 2;
     private float bulletdamage = 100f;
     private Slider healthbar;
+    private Coroutine healthbarTimer;
     public AudioClip hitsound;
     public AudioClip gethitsound;
 
@@ -49,9 +50,11 @@ public class EnemieBig : MonoBehaviour, IDamageable
 
         // Update the health bar
         healthbar.value = currenthp / starthp;
-        // Each hit starts a new timer without ending earlier ones, so an older timer can hide the
-        // bar less than 3 s after the latest hit.
-        StartCoroutine(ActivateHealthBar()); // Reset the timer
+        if (healthbarTimer != null)
+        {
+            StopCoroutine(healthbarTimer);
+        }
+        healthbarTimer = StartCoroutine(ActivateHealthBar()); // Reset the timer
 
         // Check if health is zero or below and handle accordingly
         if (currenthp <= 0)

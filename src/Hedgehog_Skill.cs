@@ -16,8 +16,7 @@ public class Hedgehog_Skill : MonoBehaviour
     {
         Character other = collider.gameObject.GetComponent<Character>();
 
-        // team is a public field and is never set from the owner here; it must match the
-        // hedgehog's team.
+        // team is handed on by Char_Hedgehog when it shows the area.
         if (other != null && other.team != team && canDamage)
         {
             skilleffect.Play();

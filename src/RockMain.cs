@@ -12,6 +12,7 @@ public class RockMain : MonoBehaviour, IDamageable
     [SerializeField] private float currenthp;
 
     private Slider healthbar;
+    private Coroutine healthbarTimer;
 
 
     private void Start()
@@ -33,8 +34,11 @@ public class RockMain : MonoBehaviour, IDamageable
 
         // Update the health bar
         healthbar.value = currenthp / starthp;
-        // Overlapping hide timers from earlier hits can hide the bar early.
-        StartCoroutine(ActivateHealthBar()); // Reset the timer
+        if (healthbarTimer != null)
+        {
+            StopCoroutine(healthbarTimer);
+        }
+        healthbarTimer = StartCoroutine(ActivateHealthBar()); // Reset the timer
 
         // Check if health is zero or below and handle accordingly
         if (currenthp <= 0)

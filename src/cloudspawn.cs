@@ -5,9 +5,6 @@ public class cloudspawn : MonoBehaviour
 {
     public GameObject cloudPrefab; // Prefab of the cloud sprite
     public Sprite[] cloudSprites; // Array of different cloud sprites
-    /// <summary>
-    /// Clouds are sized by the fixed Random.Range(2f, 3f) below; these two fields are not used.
-    /// </summary>
     public float ScaleCloudmin;
     public float ScaleCloudmax;
 
@@ -35,7 +32,7 @@ public class cloudspawn : MonoBehaviour
             Vector2 spawnPosition = new Vector2(xPosition, yPosition);
             // The same value is the cloud's scale and its overlap check radius, so bigger clouds
             // keep more room around them.
-            float ScaleCloud = Random.Range(2f, 3f);
+            float ScaleCloud = Random.Range(ScaleCloudmin, ScaleCloudmax);
 
             // Check for overlapping clouds
             Collider2D[] overlappingClouds = Physics2D.OverlapCircleAll(spawnPosition, ScaleCloud);
