@@ -41,13 +41,11 @@ public static class Program
                     _ => null,
                 };
                 if (tap == null) return $"no {w[1]} button here\n";
-                tap();
-                Engine.Step();
+                Engine.Step(tap);
                 return "";
             case "pick" when n.Length == 1 && n[0] >= 0:
                 if (Find<CharacterSwitchButton>() is not CharacterSwitchButton select) return "no character buttons here\n";
-                select.OnButtonClick((int)n[0]);
-                Engine.Step();
+                Engine.Step(() => select.OnButtonClick((int)n[0]));
                 return "";
             case "drag" when n.Length == 4 && !n.Any(float.IsNaN):
                 Drag(new Vector2(n[0], n[1]), new Vector2(n[2], n[3]));
