@@ -158,7 +158,7 @@ public class CharacterTests : GameTest
         Run("wait 0.15");
         Assert.True(cat.transform.localScale.x > 1.1f);
         Run("wait 0.2");
-        Assert.InRange(cat.transform.localScale.x, 0.1f, 0.9f);
+        Assert.InRange(cat.transform.localScale.x, 0.1f, 0.55f);
         Run("wait 0.1");
         Assert.False(cat.gameObject.activeSelf);
         Char_RocketCat second = Spawn<Char_RocketCat>(new Vector3(-8, 8, 0), 1);
