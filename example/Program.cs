@@ -111,7 +111,7 @@ public static class Program
         foreach (ScrollBackground b in UnityEngine.Object.FindObjectsOfType<ScrollBackground>())
             s.AppendLine($"background offset {b.GetComponent<Renderer>().material.mainTextureOffset} at {b.transform.position}");
         if (Find<MenuButton>() is MenuButton menu)
-            s.AppendLine($"story video {(menu.videoplayer.activeSelf ? "shown" : "hidden")}, {(menu.videoPlayer.isPlaying ? "playing" : "not playing")}");
+            s.AppendLine($"story video {(!menu.videoplayer.activeSelf ? "hidden" : menu.videoPlayer.isPlaying ? "shown, playing" : "shown")}");
         return s.ToString();
     }
 
@@ -122,6 +122,6 @@ public static class Program
     {
         var found = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => prefabs.Any(p => t.name == p + "(Clone)"))
             .Select(t => t.position.ToString()).ToList();
-        s.AppendLine($"{title} {found.Count}: {string.Join(" ", found)}");
+        if (found.Count > 0) s.AppendLine($"{title} {found.Count}: {string.Join(" ", found)}");
     }
 }

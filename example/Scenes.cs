@@ -203,6 +203,7 @@ public static class Scenes
 
         LevelManager level = Make("LevelManager").AddComponent<LevelManager>();
         level.timerText = Make("TimerText").AddComponent<TMP_Text>();
+        level.timerText.gameObject.SetActive(false);
         level.WhichPlayerWin = Make("ResultText").AddComponent<TMP_Text>();
         level.TargetBullsEye = bullsEye;
         level.CVC = follow;
