@@ -23,6 +23,7 @@ public class cloudspawn : MonoBehaviour
 
     void GenerateClouds(int numClouds)
     {
+        int retries = 0;
         for (int i = 0; i < numClouds; i++)
         {
             // Randomly select a cloud sprite
@@ -49,9 +50,8 @@ public class cloudspawn : MonoBehaviour
 
             if (overlapping)
             {
-                // Trying the same index again means a crowded area can keep looping, since the
-                // number of attempts has no limit.
-                i--; // Retry this index
+                // Retries are limited, so a crowded area ends with fewer clouds instead of looping.
+                if (++retries <= numClouds * 100) i--; // Retry this index
                 continue;
             }
             // Spawn the cloud at a random position

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -61,6 +62,11 @@ public class WorldTests : GameTest
         Spawn<Char_Rabbit>(rock.transform.position);
         Run("wait 0.05");
         Assert.Equal((600 - 300 - 100) / 600f, ShownBar(rock).value, 3);
+        cloudspawn crowded = Object.Instantiate(Find<cloudspawn>());
+        crowded.rightborder = crowded.leftborder;
+        crowded.upborder = crowded.downborder;
+        Assert.True(Task.Run(Frame).Wait(5000));
+        Assert.InRange(Clones("Cloud").Length, 2, 3);
     }
 
     [Fact]
