@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -21,6 +22,7 @@ public class EnemieBig : MonoBehaviour, IDamageable
     private float bulletdamage = 100f;
     private Slider healthbar;
     private Coroutine healthbarTimer;
+    private Dictionary<GameObject, Coroutine> firing = new Dictionary<GameObject, Coroutine>();
     public AudioClip hitsound;
     public AudioClip gethitsound;
 
@@ -71,9 +73,17 @@ public class EnemieBig : MonoBehaviour, IDamageable
 
         if (other != null && other.team != team)
         {
-            // Each entry starts its own endless firing loop, so a target that comes back in gets
-            // several streams of bullets.
-            StartCoroutine(SpawnBullets(collision.gameObject));
+            // Each entry starts a firing loop for that target, stopped when it leaves the trigger.
+            firing[collision.gameObject] = StartCoroutine(SpawnBullets(collision.gameObject));
+        }
+    }
+
+    public void OnTriggerExit2D(Collider2D collision)
+    {
+        if (firing.TryGetValue(collision.gameObject, out Coroutine shooting))
+        {
+            StopCoroutine(shooting);
+            firing.Remove(collision.gameObject);
         }
     }
 
@@ -92,7 +102,8 @@ public class EnemieBig : MonoBehaviour, IDamageable
 
     private IEnumerator SpawnBullets(GameObject target)
     {
-        // Never ends; if the target is destroyed, target.transform throws and the loop stops.
+        // Runs until the target leaves the trigger; if the target is destroyed, target.transform
+        // throws and the loop stops.
         while (true)
         {
             // 計算角度

@@ -1,6 +1,7 @@
 // A stand-in for the Unity engine: plain 2D physics. Bodies move by their velocity, with no gravity
 // and no bounce; every collider is a circle; a new overlap sends OnTriggerEnter2D or
-// OnCollisionEnter2D to the scripts of both objects.
+// OnCollisionEnter2D to the scripts of both objects, and a trigger overlap that ends, or whose
+// other side goes away, sends OnTriggerExit2D to those still there.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -64,8 +65,15 @@ namespace UnityEngine
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) began.Add((a, b));
                 }
+            var ended = touching.Where(pair => !now.Contains(pair)).ToList();
             touching.Clear();
             touching.UnionWith(now);
+            foreach (var (a, b) in ended)
+                if (a.isTrigger || b.isTrigger)
+                {
+                    if (!Gone(a)) Engine.SendAll(a.gameObject, "OnTriggerExit2D", b);
+                    if (!Gone(b)) Engine.SendAll(b.gameObject, "OnTriggerExit2D", a);
+                }
             foreach (var (a, b) in began)
             {
                 if (Gone(a) || Gone(b)) continue;

@@ -94,6 +94,12 @@ public class WorldTests : GameTest
         Assert.Equal(10f, bullet.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
         Run("wait 1");
         Assert.Equal(2, Clones("EnemyBullet").Length);
+        target.transform.position += new Vector3(0, 10, 0);
+        Run("wait 2");
+        Assert.Equal(2, Clones("EnemyBullet").Length);
+        target.transform.position -= new Vector3(0, 10, 0);
+        Run("wait 1.05");
+        Assert.Equal(4, Clones("EnemyBullet").Length);
         enemy.TakeDamage(enemy.gameObject, 100);
         Assert.Equal(0.9f, ShownBar(enemy).value, 3);
         enemy.TakeDamage(enemy.gameObject, 900);
