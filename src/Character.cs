@@ -297,7 +297,7 @@ public abstract class Character : MonoBehaviour, IDamageable,SetTeam,Shoot,Heal
         if (stage == 3)
         {
             stage = 2;
-            CurrentHp = MaxEnergy*0.5f;
+            CurrentHp = maxHp*0.5f;
         }
     }
     

@@ -131,6 +131,9 @@ public class CharacterTests : GameTest
         teammate.transform.position = cow.transform.position;
         Run("wait 0.1");
         Assert.Equal(600, teammate.CurrentHp);
+        (teammate.stage, teammate.CurrentHp) = (3, 0);
+        teammate.IfStage3BackToStage2();
+        Assert.Equal((2, 600f), (teammate.stage, teammate.CurrentHp));
         cow.CurrentEnergy = 0.001f;
         Run("wait 0.5");
         Assert.False(cow.gameObject.activeSelf);
