@@ -10,6 +10,7 @@ public class Char_MilkCow : Character
     /// list.
     /// </summary>
     private List<Character> healedCharacters = new List<Character>();
+    private bool vanishing;
 
     private void Awake()
     {
@@ -30,8 +31,8 @@ public class Char_MilkCow : Character
     protected override void Update()
     {
         base.Update();
-        // Update runs every frame while stage is 2, so the list is cleared and a new coroutine is
-        // started on each of those frames.
+        // Update runs every frame while stage is 2, so the list is cleared and the coroutine is
+        // started on each of those frames; only the first one runs.
         if (stage == 2)
         {
             EndRound();
@@ -66,6 +67,9 @@ public class Char_MilkCow : Character
 
     private IEnumerator destoryafter5sec()
     {
+        // Only the first call runs; later ones would fight it over the scale.
+        if (vanishing) yield break;
+        vanishing = true;
         // Scale up
         float startTime = Time.time;
         Vector3 initialScale = transform.localScale;
@@ -90,9 +94,9 @@ public class Char_MilkCow : Character
             yield return null;
         }
 
-        // Deactivate and destroy the character
+        // Deactivate and destroy the character; deactivating stops this coroutine, so the destroy
+        // 5 seconds later is scheduled first.
+        Destroy(gameObject, 5f);
         gameObject.SetActive(false);
-        yield return new WaitForSeconds(5f); // Wait to destroy after scaling
-        Destroy(gameObject);
     }
 }

@@ -7,6 +7,7 @@ using UnityEngine;
 public class Char_RocketCat : Character
 {
     public Animator RocketCatAnim;
+    private bool vanishing;
 
     private void Awake()
     {
@@ -48,8 +49,8 @@ public class Char_RocketCat : Character
         {
             RocketCatAnim.SetTrigger("Play1");
         }
-        // Stays true once energy reaches zero, so a new coroutine starts each frame until the
-        // object is deactivated.
+        // Stays true once energy reaches zero, so the coroutine is started each frame until the
+        // object is deactivated; only the first one runs.
         if (CurrentEnergy <= 0)
         {
             StartCoroutine(destoryafter5sec());
@@ -59,6 +60,9 @@ public class Char_RocketCat : Character
     }
     private IEnumerator destoryafter5sec()
     {
+        // Only the first call runs; later ones would fight it over the scale.
+        if (vanishing) yield break;
+        vanishing = true;
         // Scale up
         float startTime = Time.time;
         Vector3 initialScale = transform.localScale;
@@ -82,10 +86,10 @@ public class Char_RocketCat : Character
             yield return null;
         }
 
-        // Deactivate and destroy the character
+        // Deactivate and destroy the character; deactivating stops this coroutine, so the destroy
+        // 5 seconds later is scheduled first.
+        Destroy(gameObject, 5f);
         gameObject.SetActive(false);
-        yield return new WaitForSeconds(5f); // Wait to destroy after scaling
-        Destroy(gameObject);
     }
 
 }
