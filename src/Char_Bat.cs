@@ -16,6 +16,7 @@ public class Char_Bat : Character
     public float returnDelay = 3f;
 
     private List<GameObject> pooledObjects = new List<GameObject>();
+    private Dictionary<GameObject, Coroutine> returnTimers = new Dictionary<GameObject, Coroutine>();
     private float shootTimer = 0.6f;
 
     private void Awake()
@@ -96,8 +97,10 @@ public class Char_Bat : Character
 
             bullet.SetActive(true);
 
-            // Start the coroutine to return the bullet back to the pool after a delay
-            StartCoroutine(ReturnToPool(bullet));
+            // Start the coroutine to return the bullet back to the pool after a delay; a bullet
+            // back early from a hit still has its old one running, so that one is stopped first
+            if (returnTimers.TryGetValue(bullet, out Coroutine oldTimer)) StopCoroutine(oldTimer);
+            returnTimers[bullet] = StartCoroutine(ReturnToPool(bullet));
         }
     }
 

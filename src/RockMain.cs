@@ -29,6 +29,8 @@ public class RockMain : MonoBehaviour, IDamageable
 
     public void TakeDamage(GameObject thinggothit, float damageAmount)
     {
+        // Destroy waits for the frame's end, so later hits in that frame must not explode again.
+        if (currenthp <= 0) return;
         // Reduce the current health by the damage amount
         currenthp -= damageAmount;
 

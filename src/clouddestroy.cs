@@ -45,6 +45,7 @@ public class clouddestroy : MonoBehaviour
     private IEnumerator ScaleCloud(GameObject cloud)
     {
         Vector3 originalScale = cloud.transform.localScale;
+        Vector3 cloudPosition = cloud.transform.position;
         float timer = 0f;
 
         // Scale up
@@ -70,17 +71,17 @@ public class clouddestroy : MonoBehaviour
         }
 
         // Spawn ParticleSystem
-        SpawnParticleEffect();
+        SpawnParticleEffect(cloudPosition);
     }
     private void PlaySoundEffect(AudioClip x)
     {
         soundEffect.PlayOneShot(x);
     }
 
-    private void SpawnParticleEffect()
+    private void SpawnParticleEffect(Vector3 position)
     {
-        // The particles spawn at this character's position, not at the cloud's.
-        Instantiate(cloudeffect, transform.position, Quaternion.identity);
+        // The particles spawn where the cloud was, not at this character's position.
+        Instantiate(cloudeffect, position, Quaternion.identity);
 
     }
 }
