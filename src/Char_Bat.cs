@@ -61,7 +61,7 @@ public class Char_Bat : Character
         }
     }
 
-    public override void HandeCollisionWithCharacter(Character other)
+    public override void HandleCollisionWithCharacter(Character other)
     {
         if (other.team != team)
         {
@@ -70,7 +70,7 @@ public class Char_Bat : Character
        
     }
 
-    public override void HandeCollisionWithobject(Collision2D other)
+    public override void HandleCollisionWithObject(Collision2D other)
     {
         // Anything it hits that is not a live Character must carry an IDamageable component.
         other.gameObject.GetComponent<IDamageable>().TakeDamage(other.gameObject, collisionDamage);

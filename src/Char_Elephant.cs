@@ -109,7 +109,7 @@ public class Char_Elephant : Character
         // The shrunken mass is 10, not the 1 set in Awake through the mass field.
         thisrigidbody.mass = 10f; // 设置质量为10
     }
-    public override void HandeCollisionWithCharacter(Character other)
+    public override void HandleCollisionWithCharacter(Character other)
     {
         // Hitting a teammate in stage 1 refills half of MaxEnergy (3 of 6) and multiplies velocity
         // by 1.5; teammates in stage 3 give nothing.
@@ -139,7 +139,7 @@ public class Char_Elephant : Character
 
     }
 
-    public override void HandeCollisionWithobject(Collision2D other)
+    public override void HandleCollisionWithObject(Collision2D other)
     {
         if (isTransforming)
         {

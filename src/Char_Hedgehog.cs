@@ -38,7 +38,7 @@ public class Char_Hedgehog : Character
         }
 
     }
-    public override void HandeCollisionWithCharacter(Character other)
+    public override void HandleCollisionWithCharacter(Character other)
     {
 
         if (other.team != team && stage == 2)
@@ -47,7 +47,7 @@ public class Char_Hedgehog : Character
         }
     }
 
-    public override void HandeCollisionWithobject(Collision2D other)
+    public override void HandleCollisionWithObject(Collision2D other)
     {
         other.gameObject.GetComponent<IDamageable>().TakeDamage(other.gameObject, collisionDamage);
         Debug.Log("bruh");

@@ -43,7 +43,7 @@ public class Char_MilkCow : Character
     {
         healedCharacters.Clear();
     }
-    public override void HandeCollisionWithCharacter(Character other)
+    public override void HandleCollisionWithCharacter(Character other)
     {
         // Character is already the argument type; this lookup returns the same component or null.
         Character character = other.GetComponent<Character>();
@@ -59,7 +59,7 @@ public class Char_MilkCow : Character
 
     }
 
-    public override void HandeCollisionWithobject(Collision2D other)
+    public override void HandleCollisionWithObject(Collision2D other)
     {
         other.gameObject.GetComponent<IDamageable>().TakeDamage(other.gameObject, collisionDamage);
         Debug.Log("bruh");

@@ -21,7 +21,7 @@ public class Char_Rabbit : Character
         base.Update();
 
     }
-    public override void HandeCollisionWithCharacter(Character other)
+    public override void HandleCollisionWithCharacter(Character other)
     {
 
         // Damages any character on another team, whatever the stage.
@@ -30,7 +30,7 @@ public class Char_Rabbit : Character
             other.TakeDamage(other.gameObject, collisionDamage);
         }
     }
-    public override void HandeCollisionWithobject(Collision2D other)
+    public override void HandleCollisionWithObject(Collision2D other)
     {
         // Assumes the object hit has an IDamageable; a null result would throw here.
         other.gameObject.GetComponent<IDamageable>().TakeDamage(other.gameObject, collisionDamage);

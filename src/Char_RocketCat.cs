@@ -24,7 +24,7 @@ public class Char_RocketCat : Character
         collisionDamage = 1000f;
     }
 
-    public override void HandeCollisionWithCharacter(Character other)
+    public override void HandleCollisionWithCharacter(Character other)
     {
 
         if (other.team != team)
@@ -34,7 +34,7 @@ public class Char_RocketCat : Character
         }
     }
 
-    public override void HandeCollisionWithobject(Collision2D other)
+    public override void HandleCollisionWithObject(Collision2D other)
     {
         other.gameObject.GetComponent<IDamageable>().TakeDamage(other.gameObject, collisionDamage);
         StartCoroutine(destoryafter5sec());

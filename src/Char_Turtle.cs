@@ -20,7 +20,7 @@ public class Char_Turtle : Character
         collisionDamage = 500f;
     }
 
-    public override void HandeCollisionWithCharacter(Character other)
+    public override void HandleCollisionWithCharacter(Character other)
     {
 
         if (other.team != team)
@@ -29,7 +29,7 @@ public class Char_Turtle : Character
         }
     }
 
-    public override void HandeCollisionWithobject(Collision2D other)
+    public override void HandleCollisionWithObject(Collision2D other)
     {
         // Throws if the hit object has no IDamageable component.
         other.gameObject.GetComponent<IDamageable>().TakeDamage(other.gameObject, collisionDamage);

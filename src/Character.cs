@@ -180,18 +180,18 @@ public abstract class Character : MonoBehaviour, IDamageable,SetTeam,Shoot,Heal
 
         if (other != null && other.stage!=3)
         {
-            HandeCollisionWithCharacter(other);
+            HandleCollisionWithCharacter(other);
             InstanEffect(ColliderEffect);
         }
         else
         {
-            HandeCollisionWithobject(collision);
+            HandleCollisionWithObject(collision);
             InstanEffect(ColliderEffect);
         }
     }
 
-    public abstract void HandeCollisionWithCharacter(Character other);
-    public abstract void HandeCollisionWithobject(Collision2D other);
+    public abstract void HandleCollisionWithCharacter(Character other);
+    public abstract void HandleCollisionWithObject(Collision2D other);
 
     private void OnTriggerEnter2D(Collider2D other)
     {
