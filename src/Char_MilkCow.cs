@@ -36,7 +36,7 @@ public class Char_MilkCow : Character
         if (stage == 2)
         {
             EndRound();
-            StartCoroutine(destoryafter5sec());
+            StartCoroutine(VanishAndDestroy());
         }
     }
     public void EndRound()
@@ -65,7 +65,7 @@ public class Char_MilkCow : Character
         Debug.Log("bruh");
     }
 
-    private IEnumerator destoryafter5sec()
+    private IEnumerator VanishAndDestroy()
     {
         // Only the first call runs; later ones would fight it over the scale.
         if (vanishing) yield break;

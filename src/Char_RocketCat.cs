@@ -30,14 +30,14 @@ public class Char_RocketCat : Character
         if (other.team != team)
         {
             other.TakeDamage(other.gameObject, collisionDamage);
-            StartCoroutine(destoryafter5sec());
+            StartCoroutine(VanishAndDestroy());
         }
     }
 
     public override void HandleCollisionWithObject(Collision2D other)
     {
         other.gameObject.GetComponent<IDamageable>().TakeDamage(other.gameObject, collisionDamage);
-        StartCoroutine(destoryafter5sec());
+        StartCoroutine(VanishAndDestroy());
     }
 
     // Update is called once per frame
@@ -53,12 +53,12 @@ public class Char_RocketCat : Character
         // object is deactivated; only the first one runs.
         if (CurrentEnergy <= 0)
         {
-            StartCoroutine(destoryafter5sec());
+            StartCoroutine(VanishAndDestroy());
         }
 
 
     }
-    private IEnumerator destoryafter5sec()
+    private IEnumerator VanishAndDestroy()
     {
         // Only the first call runs; later ones would fight it over the scale.
         if (vanishing) yield break;
