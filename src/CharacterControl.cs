@@ -10,7 +10,7 @@ using Cinemachine;
 public class CharacterControl : MonoBehaviour
 {
     public int team;
-    private LevelManager LevelMananger;
+    private LevelManager levelManager;
     public Scrollbar energyBar;
 
     public float maxEnergy = 700f;
@@ -45,7 +45,7 @@ public class CharacterControl : MonoBehaviour
         currentEnergy = maxEnergy;
         energyBar.size = 1;
         NoEnergyText.SetActive(false);
-        LevelMananger = GameObject.Find("LevelManager").GetComponent<LevelManager>();
+        levelManager = GameObject.Find("LevelManager").GetComponent<LevelManager>();
         VirtualCamera = GameObject.Find("VirtualCamera").GetComponent<CinemachineVirtualCamera>();
         transposer = VirtualCamera.GetCinemachineComponent<CinemachineTransposer>();
         CSB = GameObject.Find("SelectCharacter").GetComponent<CharacterSwitchButton>();
@@ -84,7 +84,7 @@ public class CharacterControl : MonoBehaviour
 
             if (touch.phase == TouchPhase.Ended)
             {
-                DragRealease();
+                DragRelease();
             }
         }
 
@@ -96,7 +96,7 @@ public class CharacterControl : MonoBehaviour
         if (distance > 1.3)
         {
             EnergyReduce();
-            LevelMananger.playergameobjects.Add(selectedcharacter);
+            levelManager.playergameobjects.Add(selectedcharacter);
             UpdateCharacterAfterShoot();
         }
     }
@@ -119,7 +119,7 @@ public class CharacterControl : MonoBehaviour
     }
 
 
-    private void DragRealease()
+    private void DragRelease()
     {
         // Clear the line renderer
         lr.positionCount = 0;
