@@ -60,14 +60,14 @@ public abstract class Character : MonoBehaviour, IDamageable,SetTeam,Shoot,Heal
     public float friendlyDistance = 2f;
     public float collisionDamage = 100f;
 
-    public void InstanEffect(ParticleSystem effect)
+    public void InstantiateEffect(ParticleSystem effect)
     {
         Instantiate(effect, transform.position, Quaternion.identity);
     }
 
-    public void PlayAudioClip(AudioClip mp3)
+    public void PlayAudioClip(AudioClip clip)
     {
-        AudioSource.PlayOneShot(mp3);
+        AudioSource.PlayOneShot(clip);
     }
 
     public void Start()
@@ -181,12 +181,12 @@ public abstract class Character : MonoBehaviour, IDamageable,SetTeam,Shoot,Heal
         if (other != null && other.stage!=3)
         {
             HandleCollisionWithCharacter(other);
-            InstanEffect(ColliderEffect);
+            InstantiateEffect(ColliderEffect);
         }
         else
         {
             HandleCollisionWithObject(collision);
-            InstanEffect(ColliderEffect);
+            InstantiateEffect(ColliderEffect);
         }
     }
 
