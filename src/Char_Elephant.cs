@@ -8,7 +8,7 @@ using UnityEngine;
 public class Char_Elephant : Character
 {
     Animator ElephantAnim;
-    bool islarged = false;
+    bool isEnlarged = false;
     private Vector3 originalScale;
     private Vector3 targetScale;
     public float explosionForce = 10f; // 撞飛其他角色的力量
@@ -35,18 +35,18 @@ public class Char_Elephant : Character
     protected override void Update()
     {
         base.Update();
-        // Runs every frame, so islarged and isTransforming are what stop the same stage from
+        // Runs every frame, so isEnlarged and isTransforming are what stop the same stage from
         // starting a second coroutine.
         if (stage == 2)
         {
-            if (!islarged)
+            if (!isEnlarged)
             {
                 if (isTransforming == false)
                 {
                     ElephantAnim.SetTrigger("Play1");
                     // Set before the coroutine starts, so the next frame already sees the new
                     // state and starts nothing more.
-                    islarged = true;
+                    isEnlarged = true;
 
                     StartCoroutine(Enlarge(0.3f));
 
@@ -55,12 +55,12 @@ public class Char_Elephant : Character
         }
         else if (stage == 3)
         {
-            if (islarged)
+            if (isEnlarged)
             {
                 if (isTransforming == false)
                 {
                     ElephantAnim.SetTrigger("Play1");
-                    islarged = false;
+                    isEnlarged = false;
 
                     StartCoroutine(Shrink(0.3f));
 
