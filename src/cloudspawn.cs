@@ -33,10 +33,10 @@ public class cloudspawn : MonoBehaviour
             Vector2 spawnPosition = new Vector2(xPosition, yPosition);
             // The same value is the cloud's scale and its overlap check radius, so bigger clouds
             // keep more room around them.
-            float ScaleCloud = Random.Range(ScaleCloudmin, ScaleCloudmax);
+            float cloudScale = Random.Range(ScaleCloudmin, ScaleCloudmax);
 
             // Check for overlapping clouds
-            Collider2D[] overlappingClouds = Physics2D.OverlapCircleAll(spawnPosition, ScaleCloud);
+            Collider2D[] overlappingClouds = Physics2D.OverlapCircleAll(spawnPosition, cloudScale);
 
             bool overlapping = false;
             foreach (Collider2D cloud in overlappingClouds)
@@ -59,7 +59,7 @@ public class cloudspawn : MonoBehaviour
             GameObject cloudInstance = Instantiate(cloudPrefab, spawnPosition, Quaternion.identity);
 
             // Set the scale of the cloud
-            cloudInstance.transform.localScale = new Vector3(ScaleCloud, ScaleCloud, 1);
+            cloudInstance.transform.localScale = new Vector3(cloudScale, cloudScale, 1);
 
             // Assign the random sprite to the cloud
             SpriteRenderer spriteRenderer = cloudInstance.GetComponent<SpriteRenderer>();
