@@ -72,13 +72,9 @@ public abstract class Character : MonoBehaviour, IDamageable,SetTeam,Shoot,Heal
 
     public void Start()
     {
-        Transform parentTransform = healthbarobj.transform;
-
-
-
         // Fill and KMH are found by child name, so renaming those children of healthbarobj leaves
         // the fields unset.
-        foreach (Transform child in parentTransform)
+        foreach (Transform child in healthbarobj.transform)
         {
             if (child.name == "Fill")
             {

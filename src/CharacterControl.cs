@@ -168,8 +168,7 @@ public class CharacterControl : MonoBehaviour
 
     public void EnergyReduce()
     {
-        float energyCost = CSB.energyCost;
-        currentEnergy -= energyCost;
+        currentEnergy -= CSB.energyCost;
         energyBar.size = currentEnergy / maxEnergy;
     }
 
