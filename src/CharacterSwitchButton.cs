@@ -20,7 +20,7 @@ public class CharacterSwitchButton : MonoBehaviour
     private CharacterControl charctl;
     private void Start()
     {
-        charctl = FindObjectOfType<CharacterControl>().GetComponent<CharacterControl>();
+        charctl = FindObjectOfType<CharacterControl>();
         RestartSpawn();
 
     }
