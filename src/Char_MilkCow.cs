@@ -45,16 +45,14 @@ public class Char_MilkCow : Character
     }
     public override void HandleCollisionWithCharacter(Character other)
     {
-        // Character is already the argument type; this lookup returns the same component or null.
-        Character character = other.GetComponent<Character>();
         // Heals only in stage 1, only teammates, and only ones not yet in the list.
-        if (stage == 1 && character != null && character.team == team && !healedCharacters.Contains(character))
+        if (stage == 1 && other != null && other.team == team && !healedCharacters.Contains(other))
         {
             PlayAudioClip(SkillAudioClip); // 播放音效
-            character.Heal(character.gameObject, healingPower);
-            healedCharacters.Add(character);
+            other.Heal(other.gameObject, healingPower);
+            healedCharacters.Add(other);
             // The healed teammate also drops from stage 3 back to stage 2.
-            character.IfStage3BackToStage2();
+            other.IfStage3BackToStage2();
         }
 
     }
