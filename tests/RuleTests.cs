@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on.</summary>
+/// <summary>The rules that play rests on: damage by stage, ice, team colours, energy and the win.</summary>
 public class RuleTests : GameTest
 {
     static readonly Vector3 Aside = new Vector3(-9, 9, 0);
