@@ -46,7 +46,7 @@ public class Char_MilkCow : Character
     public override void HandleCollisionWithCharacter(Character other)
     {
         // Heals only in stage 1, only teammates, and only ones not yet in the list.
-        if (stage == 1 && other != null && other.team == team && !healedCharacters.Contains(other))
+        if (stage == 1 && other.team == team && !healedCharacters.Contains(other))
         {
             PlayAudioClip(SkillAudioClip); // 播放音效
             other.Heal(other.gameObject, healingPower);
